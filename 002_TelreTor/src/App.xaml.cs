@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight.Views;
-using Microsoft.Practices.ServiceLocation;
 using System.Windows;
 
 namespace TelreTor

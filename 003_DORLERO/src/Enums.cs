@@ -27,7 +27,27 @@ namespace DORLERO {
             [Description("Songs And Spots")]
             SONGS_SPOTS = 3,
             [Description("External Events")]
-            EXTERNAL_EVENTS = 4
+            EXTERNAL_EVENTS = 4,
+            [Description("Title")]
+            TITLE = 5,
+            [Description("Title Like")]
+            TITLE_LIKE = 6,
+            [Description("Title And Artist")]
+            TITLE_ARTIST = 7,
+            [Description("Title And Artist Like")]
+            TITLE_ARTIST_LIKE = 8,
+            [Description("Cart")]
+            CART = 9,
+            [Description("All Log Items")]
+            All = 10,
+            [Description("Events")]
+            Event = 11,
+            [Description("Music")]
+            Music = 12,
+            [Description("Promos")]
+            Promo = 13,
+            [Description("Spots")]
+            Spot = 14
         };
         
         /// <summary>

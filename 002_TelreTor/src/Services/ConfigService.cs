@@ -8,6 +8,8 @@ using Models;
 
 namespace TelreTor.Services
 {
+    using Models = global::Models;
+
     /// <summary>
     /// Reads and writes Config as XML at a fixed path under CommonApplicationData.
     /// </summary>

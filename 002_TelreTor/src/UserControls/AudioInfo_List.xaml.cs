@@ -3,7 +3,6 @@ using System.Windows;
 using System.Windows.Controls;
 using Models;
 using TelreTor.Services;
-using TelreTor.Enums;
 using TelreTor.EWServices;
 using TelreTor.Messages;
 

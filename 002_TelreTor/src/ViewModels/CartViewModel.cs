@@ -13,8 +13,6 @@ namespace TelreTor.ViewModels
   using TelreTor.Models;
   using TelreTor.Services;
   using TelreTor.Services.Cart;
-  using TelreTor.Services.TimeService;
-  using TelreTor.Messages.MenuItems;
   using TelreTor.Messages.NumberPicker;
 
   using global::Models;

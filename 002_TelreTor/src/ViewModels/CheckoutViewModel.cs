@@ -228,7 +228,7 @@ namespace TelreTor.ViewModels
       CartServices cartService = new CartServices();
       TelreTor.Common.EW_Error.Error SaveResult = cartService.SaveItemsInCart(CartItems, SaveBinLocation, SaveBinName);
 
-      if (SaveResult != TelreTor.Common.EW_Error.Error.OK)
+      if (SaveResult != TelreTor.Common.EW_Error.Error.NoError)
       {
         string error = "Error while saving file.\n" + SaveResult.ToString();
         StatusMessage = error;

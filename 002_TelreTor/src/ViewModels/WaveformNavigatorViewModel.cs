@@ -2,7 +2,6 @@ using TelreTor.Messages.WaveForm;
 using TelreTor.Services;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
 using Models;
 using System;
 using System.ComponentModel;

@@ -6,7 +6,7 @@ using TelreTor.Services.FileIO;
 using GalaSoft.MvvmLight.Messaging;
 using System.IO;
 using NAudio.Wave;
-using TelreTor.Common.EW_Error;
+using static TelreTor.Common.EW_Error;
 using TelreTor.Messages.Cart;
 using System.Windows;
 
@@ -77,59 +77,6 @@ namespace TelreTor.Services.Cart
             CartItemsChangedMessage cartItemsChangedMessage = new CartItemsChangedMessage(tempCartItems);
             Messenger.Default.Send(cartItemsChangedMessage);
             return tempCartItems;
-        }
-        string Merge(CartItem cartItem)
-        {
-            System.Console.WriteLine("Merge In Progress - ");
-            SpecialFoldersService specialFolderService = new SpecialFoldersService();
-            string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder();
-
-            if (!Directory.Exists(AllUserAppsFlder + @"\Working"))
-                Directory.CreateDirectory(AllUserAppsFlder + @"\Working");
-
-            string filename = AllUserAppsFlder + @"\Working\Merge.wav";
-            if (File.Exists(filename)) File.Delete(filename);
-
-            error = Error.NoError;
-            byte[] buffer = new byte[88200];
-            WaveFileWriter waveFileWriter = null;
-
-            IsolateAudioService isolateAudioService = new IsolateAudioService();
-            try
-            {
-                foreach (CartItemSegmentInfo cartItemSegmentInfo in cartItem.CartItemSegmentInfo)
-                {
-                    string isolatedPath = isolateAudioService.IsolateAudio(cartItemSegmentInfo);
-                    using (AudioFileReader reader = new AudioFileReader(isolatedPath))
-                    {
-                        if (waveFileWriter == null)
-                        {
-                            waveFileWriter = new WaveFileWriter(filename, reader.WaveFormat);
-                        }
-                        else
-                        {
-                            if (!reader.WaveFormat.Equals(waveFileWriter.WaveFormat))
-                            {
-                                error = Error.Merge_Failed;
-                                return "";
-                            }
-                        }
-                        int read;
-                        while ((read = reader.Read(buffer, 0, buffer.Length)) > 0)
-                        {
-                            waveFileWriter.Write(buffer, 0, read);
-                        }
-                    }
-                }
-            }
-            finally
-            {
-                if (waveFileWriter != null)
-                {
-                    waveFileWriter.Dispose();
-                }
-            }
-            return filename;
         }
         /// <summary>
         /// Saves each item into CartLocation\CartName, or directly into CartLocation when CartName

@@ -4,7 +4,7 @@ using System.ServiceModel;
 using System.Collections.ObjectModel;
 using TelreTor.EWServices;
 using System.Windows;
-using EW.Enums;
+using static DORLERO.Enums;
 
 namespace TelreTor.Services.EWServerServices
 {

@@ -2,7 +2,7 @@ using System.Collections.ObjectModel;
 using System.ServiceModel;
 using TelreTor.EWServices;
 using Models;
-using EW.Enums;
+using static DORLERO.Enums;
 
 namespace TelreTor.Services.EWServerServices
 {
@@ -26,7 +26,7 @@ namespace TelreTor.Services.EWServerServices
 
             try
             {
-                sources = proxy.GetSourceInfo(_binType);
+                sources = proxy.GetSourceInfo((EnumsBIN_TYPE)_binType);
 
                 foreach (SourceInfo sourceinfo in sources)
                 {

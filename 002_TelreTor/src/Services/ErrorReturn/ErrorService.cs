@@ -1,4 +1,4 @@
-using TelreTor.Common.EW_Error;
+using static TelreTor.Common.EW_Error;
 
 namespace TelreTor.Services.ErrorReturn
 {

@@ -3,11 +3,10 @@ using TelreTor.Messages;
 using TelreTor.Messages.Search;
 using TelreTor.Services;
 using TelreTor.Services.EWServerServices;
-using EW.Enums;
+using static DORLERO.Enums;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.Practices.ServiceLocation;
 using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
@@ -15,6 +14,8 @@ using System.Linq;
 
 namespace TelreTor.ViewModels.Search
 {
+    using Models = global::Models;
+
     /// <summary>
     /// Search window view model. It takes its connection, sources and date range from
     /// SearchWindowInitMessage and sends each selected result out as a SearchItemSelectedMessage.

@@ -1,0 +1,9 @@
+namespace TelreTor.ViewModels
+{
+    public class TransportViewModel
+    {
+        public TransportViewModel()
+        {
+        }
+    }
+}
