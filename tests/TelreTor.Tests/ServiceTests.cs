@@ -53,6 +53,7 @@ namespace TelreTor.Tests
             var config = new Config { LastUsedStation = "WXYZ", LastUsedSaveBinName = "Cart" };
             config.AutoSelect.Add(new AutoSelect { PresetName = "Preset Z", PresetLength = 45 });
             var configService = new ConfigService();
+            Directory.Delete(ClientFolderFixture.Folder, true);
             Assert.Equal("", configService.SaveConfigToFile_XML(config));
 
             Config read = configService.OpenConfigFromFile_XML();

@@ -26,6 +26,8 @@ namespace TelreTor.Services
 
             //Create a full path for where our session file may or may be currently stored
             string strFullFilePath = strLocalAppData + @"\CalneVel\Latitude\Client\Config.xml";
+            if (!Directory.Exists(strLocalAppData + @"\CalneVel\Latitude\Client"))
+                Directory.CreateDirectory(strLocalAppData + @"\CalneVel\Latitude\Client");
 
             XmlDocument xmlDoc = new XmlDocument();
             var serializer = new XmlSerializer(typeof(Models.Config));
