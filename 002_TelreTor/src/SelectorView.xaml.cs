@@ -14,6 +14,8 @@ namespace TelreTor
         public SelectorView()
         {
             InitializeComponent();
+            // The Filters and AudioInfo_List user controls inherit this DataContext.
+            this.DataContext = new ViewModels.SelectorViewModel();
         }
         /// <summary>
         /// Wired to btnDownload's Click. btnFakeButton must stay Focusable, or Keyboard.Focus does

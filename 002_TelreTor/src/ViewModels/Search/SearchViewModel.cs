@@ -230,7 +230,7 @@ namespace TelreTor.ViewModels.Search
                 LogItems.Add(item);
             }
 
-            ResultsMessage = "No Search Items Found";
+            ResultsMessage = lstLogItemResults.Count == 0 ? "No Search Items Found" : "";
 
             //Enable Clear buttons
             ClearSearchWindowCommand.RaiseCanExecuteChanged();
