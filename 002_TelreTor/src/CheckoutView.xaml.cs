@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace TelreTor
 {
@@ -18,6 +19,19 @@ namespace TelreTor
         private void btnCancel_Click( object sender, RoutedEventArgs e )
         {
             Close();
+        }
+
+        /// <summary>
+        /// "Configure Mail..." opens the mail settings, then the box shows "Mail" again so that it
+        /// can be chosen anew.
+        /// </summary>
+        private void MailOptions_SelectionChanged( object sender, SelectionChangedEventArgs e )
+        {
+            ComboBox options = (ComboBox)sender;
+            if (options.SelectedIndex != 1) return;
+
+            options.SelectedIndex = 0;
+            ((ViewModels.CheckoutViewModel)DataContext).cmdEdit.Execute(null);
         }
     }
 }

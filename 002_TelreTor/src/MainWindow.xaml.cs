@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Windows;
 
 namespace TelreTor
@@ -10,6 +11,14 @@ namespace TelreTor
         public MainWindow()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The view model's close prompt sets e.Cancel when the user chooses Cancel.
+        /// </summary>
+        private void Window_Closing(object sender, CancelEventArgs e)
+        {
+            ((ViewModels.MainWindowViewModel)DataContext).WindowIsClosingCommand.Execute(e);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Windows;
+using System.Windows.Controls;
 
 namespace TelreTor
 {
@@ -10,6 +11,24 @@ namespace TelreTor
         public SearchView()
         {
             InitializeComponent();
+        }
+
+        /// <summary>
+        /// The init message sets the selected station without a change notice, after the window is
+        /// made and before it is shown: the station box reads it again here.
+        /// </summary>
+        private void Window_Loaded(object sender, RoutedEventArgs e)
+        {
+            cbxStation.GetBindingExpression(ComboBox.SelectedItemProperty).UpdateTarget();
+        }
+
+        /// <summary>
+        /// Sends the chosen result on; a selection cleared by Clear sends nothing.
+        /// </summary>
+        private void dgResults_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (dgResults.SelectedItem != null)
+                ((ViewModels.Search.SearchViewModel)DataContext).SearchItemsSelectedCommand.Execute(dgResults.SelectedItem);
         }
     }
 }
