@@ -51,7 +51,7 @@ namespace TelreTor.EWServices {
 }
 namespace TelreTor.EWServices {
     [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
-    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="EWServices.IEWService")]
+    [System.ServiceModel.ServiceContractAttribute(ConfigurationName="TelreTor.EWServices.IEWService, TelreTor")]
     public interface IEWService {
         
         [System.ServiceModel.OperationContractAttribute(Action="http://tempuri.org/IEWService/GetServerInfo", ReplyAction="http://tempuri.org/IEWService/GetServerInfoResponse")]

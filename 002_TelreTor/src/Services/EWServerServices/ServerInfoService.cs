@@ -35,10 +35,11 @@ namespace TelreTor.Services.EWServerServices
             try
             {
                 serverInfo = proxy.GetServerInfo();
+                proxy.Close();
             }
             catch(Exception e)
             {
-                proxy.Abort();
+                proxy.ChannelFactory.Abort();
                 // Failure is reported as Not_Found with version -1, together with the exception
                 // message.
                 serverInfo.ServerState = EnumsSERVER_STATE.Not_Found;
@@ -47,7 +48,6 @@ namespace TelreTor.Services.EWServerServices
             }
             finally
             {
-                proxy.Close();
                 // Sent in finally so listeners get exactly one update per call.
                 ServerInfoUpdateMessage serverInfoUpdateMessage = new ServerInfoUpdateMessage(serverInfo, ErrorString);
                 Messenger.Default.Send(serverInfoUpdateMessage);
