@@ -70,6 +70,7 @@ namespace EWServer
         public static ServiceHost Start(string folder)
         {
             ServiceHost host = new ServiceHost(new EWServer(folder));
+            // A binding of its own per endpoint: sharing one, Mono listened on the first port only.
             foreach (int port in new[] { 2113, 2114 })
                 host.AddServiceEndpoint(typeof(IEWServer), new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max }, "net.tcp://127.0.0.1:" + port + "/EW");
             host.Open();
