@@ -37,14 +37,6 @@ namespace TelreTor.ViewModels
         #region Properties
 
         Config config;
-        public Config Config
-        {
-            get { return config; }
-            set
-            {
-                config = value;
-            }
-        }
 
         ObservableCollection<Connection> connections = new ObservableCollection<Connection>();
         public ObservableCollection<Connection> Connections
@@ -267,10 +259,6 @@ namespace TelreTor.ViewModels
         /// </summary>
         DownloadAudioFileService downloadAudioFileService;
 
-        /// <summary>
-        /// Set while this view model waits on GetServerInfo, so that only its own answer connects.
-        /// </summary>
-        bool isConnecting = false;
 
         private void LoadServices()
         {
@@ -363,9 +351,7 @@ namespace TelreTor.ViewModels
         /// </summary>
         private void Connect(object obj)
         {
-            isConnecting = true;
             serverInfoService.GetServerInfo(selectedConnection.strServerLocation);
-            isConnecting = false;
         }
 
         private bool CanDisconnect(object obj)
@@ -522,7 +508,6 @@ namespace TelreTor.ViewModels
         /// </summary>
         private void OnMessageReceived_ServerInfoUpdate(ServerInfoUpdateMessage obj)
         {
-            if (!isConnecting) return;
 
             if (obj.ServerInfo.ServerState == EnumsSERVER_STATE.Valid || obj.ServerInfo.ServerState == EnumsSERVER_STATE.Valid_Legacy)
             {
