@@ -65,14 +65,14 @@ namespace EWServer
         }
 
         /// <summary>
-        /// Hosts the service on ports 2113 and 2114 (the download port); closing the host stops it.
+        /// Hosts the service on ports 2113 and 2114 (the download port, streamed); closing the host stops it.
         /// </summary>
         public static ServiceHost Start(string folder)
         {
             ServiceHost host = new ServiceHost(new EWServer(folder));
             // A binding of its own per endpoint: sharing one, Mono listened on the first port only.
             foreach (int port in new[] { 2113, 2114 })
-                host.AddServiceEndpoint(typeof(IEWServer), new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max }, "net.tcp://127.0.0.1:" + port + "/EW");
+                host.AddServiceEndpoint(typeof(IEWServer), new NetTcpBinding(SecurityMode.None) { MaxReceivedMessageSize = int.MaxValue, MaxBufferSize = int.MaxValue, ReaderQuotas = XmlDictionaryReaderQuotas.Max, TransferMode = port == 2114 ? TransferMode.Streamed : TransferMode.Buffered }, "net.tcp://127.0.0.1:" + port + "/EW");
             host.Open();
             return host;
         }

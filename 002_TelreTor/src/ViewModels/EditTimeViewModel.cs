@@ -408,6 +408,8 @@ namespace TelreTor.ViewModels
                 Title = "Edit Mark Out";
             if (field == "ElapsedTimeField")
                 Title = "Edit Elapsed Time";
+            if (field == "MarkLengthField")
+                Title = "Edit Mark Length";
 
             // Hours is the hour component only, so a span of a day or more loses its days here.
             // Milliseconds are padded to three digits, so 45 ms shows as "045".

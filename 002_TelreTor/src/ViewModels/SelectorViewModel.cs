@@ -343,7 +343,7 @@ namespace TelreTor.ViewModels
 
         private bool CanConnect(object obj)
         {
-            return selectedConnection != null;
+            return selectedConnection != null && !string.IsNullOrWhiteSpace(selectedConnection.strServerLocation);
         }
 
         /// <summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.IO;
-using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Threading;
@@ -193,7 +192,8 @@ namespace TelreTor.ViewModels
 
         /// <summary>
         /// A preset sets mark out to mark in plus its length (seconds). The edit entry opens the
-        /// editor once the combo has finished selecting.
+        /// editor once the combo has finished selecting; after a preset the combo goes back to no
+        /// selection, so that every pick applies.
         /// </summary>
         AutoSelect selectedAutoSelect;
         public AutoSelect SelectedAutoSelect
@@ -212,6 +212,7 @@ namespace TelreTor.ViewModels
                 SetMarks(markIn, markIn + value.PresetLength * 1000);
                 config.LastUsedAutoSelect = value.PresetName;
                 SendConfig();
+                Application.Current.Dispatcher.BeginInvoke(new Action(() => SelectedAutoSelect = null));
             }
         }
 
@@ -415,9 +416,13 @@ namespace TelreTor.ViewModels
             LoadAudioInfo(browsed, false, 0);
         }
 
+        /// <summary>
+        /// At the end WaveOut would read nothing and raise no PlaybackStopped, so play from the end
+        /// starts from the beginning.
+        /// </summary>
         private void Play(object obj)
         {
-            audioPlayer.Play(elapsedTimeValue);
+            audioPlayer.Play(elapsedTimeValue < totalTimeValue ? elapsedTimeValue : 0);
             SetPlaying(false);
         }
 
@@ -497,12 +502,9 @@ namespace TelreTor.ViewModels
             dialogService.ShowDialog_EditTimeView();
         }
 
-        /// <summary>
-        /// The combo shows the last used preset again while the editor is open.
-        /// </summary>
         private void EditAutoSelect()
         {
-            SelectLastUsedAutoSelect();
+            SelectedAutoSelect = null;
             dialogService.Init_EditAutoSelectView();
 
             EditAutoSelectOpenMessage msg = new EditAutoSelectOpenMessage(config);
@@ -661,16 +663,6 @@ namespace TelreTor.ViewModels
             ObservableCollection<AutoSelect> list = new AutoSelectService().GetAutoSelectFromConfig(config);
             list.Add(autoSelectEdit);
             AutoSelectList = list;
-            SelectLastUsedAutoSelect();
-        }
-
-        /// <summary>
-        /// Shows the preset named LastUsedAutoSelect without moving the marks.
-        /// </summary>
-        private void SelectLastUsedAutoSelect()
-        {
-            selectedAutoSelect = AutoSelectList.FirstOrDefault(a => a.PresetName == config.LastUsedAutoSelect);
-            RaisePropertyChanged("SelectedAutoSelect");
         }
 
         private void SendConfig()

@@ -10,18 +10,19 @@ namespace TelreTor.Services.FileIO
         }
 
         /// <summary>
-        /// Deletes every file in the folder; the first that can't be deleted stops it.
+        /// Tries every file in the folder, and returns the first error, if any.
         /// </summary>
         public Error DeleteFilesInFolder(string folder)
         {
             if (!Directory.Exists(folder)) return Error.IO_InvalidPathName;
 
+            Error firstError = Error.NoError;
             foreach (string file in Directory.GetFiles(folder))
             {
                 Error error = DeleteFile(file);
-                if (error != Error.NoError) return error;
+                if (firstError == Error.NoError) firstError = error;
             }
-            return Error.NoError;
+            return firstError;
         }
 
         public Error DeleteFile(string path)
