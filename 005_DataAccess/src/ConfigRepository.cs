@@ -12,6 +12,8 @@ namespace DataAccess
         {
             string CommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
             string configPath = CommonAppData + "\\CalneVel\\Latitude\\Client\\Config.xml";
+            if (!Directory.Exists(CommonAppData + "\\CalneVel\\Latitude\\Client"))
+                Directory.CreateDirectory(CommonAppData + "\\CalneVel\\Latitude\\Client");
 
             XmlDocument xml = new XmlDocument();
             XmlSerializer ser = new XmlSerializer(typeof(Config));

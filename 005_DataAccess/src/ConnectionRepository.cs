@@ -1,7 +1,12 @@
 using Models;
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Xml;
 using System.Xml.Serialization;
@@ -25,6 +30,7 @@ namespace DataAccess
             {
 
                 BinaryFormatter bformatter = new BinaryFormatter();
+                bformatter.Binder = new ConnectionsBinder();
 
                 connections = (ObservableCollection<Models.Connection>)bformatter.Deserialize(stream);
 
@@ -168,5 +174,25 @@ namespace DataAccess
 
         }
         #endregion
+
+        /// <summary>
+        /// Lets Connections.dat name only the types of a list of connections, so that the file
+        /// cannot make the formatter build any other object.
+        /// </summary>
+        class ConnectionsBinder : SerializationBinder
+        {
+            static readonly Type[] allowed =
+            {
+                typeof(ObservableCollection<Connection>), typeof(List<Connection>), typeof(Connection), typeof(Connection[]), typeof(PropertyChangedEventHandler),
+                typeof(ObservableCollection<>).GetNestedType("SimpleMonitor", BindingFlags.NonPublic).MakeGenericType(typeof(Connection))
+            };
+
+            public override Type BindToType(string assemblyName, string typeName)
+            {
+                Type type = Type.GetType(typeName + ", " + assemblyName);
+                if (allowed.Contains(type)) return type;
+                throw new SerializationException("Connections.dat holds a type other than a connection: " + typeName);
+            }
+        }
     }
 }

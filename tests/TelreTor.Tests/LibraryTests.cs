@@ -1,6 +1,9 @@
 using System;
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using DataAccess;
 using DORLERO;
 using Models;
@@ -59,6 +62,13 @@ namespace TelreTor.Tests
             Assert.Equal("", repo.BackupConnections_xml(connections, backupFile));
             Assert.Equal("Studio", Assert.Single(repo.RestoreConnections_xml(backupFile)).strConnectionName);
             Assert.Empty(repo.RestoreConnections_xml(backupFile + ".missing"));
+
+            // Connections.dat, the binary list, is read as connections and as nothing else.
+            string datFile = Path.Combine(ClientFolderFixture.Folder, "Connections.dat");
+            using (Stream stream = File.Create(datFile)) new BinaryFormatter().Serialize(stream, connections);
+            Assert.Equal("Studio", Assert.Single(repo.GetConnections()).strConnectionName);
+            using (Stream stream = File.Create(datFile)) new BinaryFormatter().Serialize(stream, new List<string> { "Studio" });
+            Assert.Throws<SerializationException>(() => repo.GetConnections());
         }
 
         [Fact]
@@ -78,6 +88,7 @@ namespace TelreTor.Tests
             var repo = new ConfigRepository();
             var config = new Config { LastUsedConnection = 12.5, LastUsedStation = "WXYZ", PlayWhenReady = true, LastUsedVolume = 0.25, LastUsedSaveBinLocation = "C:\\Carts" };
             config.AutoSelect.Add(new AutoSelect { PresetName = "Preset A", PresetLength = 45 });
+            Directory.Delete(ClientFolderFixture.Folder, true);
             Assert.Equal("", repo.SaveConfigToFile_XML(config));
 
             Config read = repo.OpenConfigFromFile_XML();
