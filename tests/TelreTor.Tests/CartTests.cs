@@ -19,13 +19,13 @@ namespace TelreTor.Tests
         public void Dispose() { folder.Dispose(); }
 
         /// <summary>
-        /// Writes 3 s of 8 kHz mono 16-bit audio whose n-th sample holds n.
+        /// Writes 3 s of mono 16-bit audio, 8 kHz unless told, whose n-th sample holds n.
         /// </summary>
-        static string MakeWav()
+        static string MakeWav(int rate = 8000)
         {
             string path = Path.Combine(ClientFolderFixture.Folder, "in.wav");
-            short[] samples = Enumerable.Range(0, 24000).Select(n => (short)n).ToArray();
-            using (var writer = new WaveFileWriter(path, new WaveFormat(8000, 16, 1)))
+            short[] samples = Enumerable.Range(0, 3 * rate).Select(n => (short)n).ToArray();
+            using (var writer = new WaveFileWriter(path, new WaveFormat(rate, 16, 1)))
                 writer.WriteSamples(samples, 0, samples.Length);
             return path;
         }
@@ -50,6 +50,16 @@ namespace TelreTor.Tests
                 byte[] first = new byte[2];
                 reader.Read(first, 0, 2);
                 Assert.Equal(4000, BitConverter.ToInt16(first, 0));
+            }
+
+            // At 44.1 kHz a millisecond holds 88.2 bytes: mark in 500 ms starts at sample 22050.
+            cut = new IsolateAudioService().IsolateAudio(Segment(MakeWav(44100), 500, 1500));
+            using (var reader = new WaveFileReader(cut))
+            {
+                Assert.Equal(1000, reader.TotalTime.TotalMilliseconds);
+                byte[] first = new byte[2];
+                reader.Read(first, 0, 2);
+                Assert.Equal(22050, BitConverter.ToInt16(first, 0));
             }
         }
 

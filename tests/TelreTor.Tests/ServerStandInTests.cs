@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
+using System.Threading;
 using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using Models;
@@ -106,24 +107,30 @@ namespace TelreTor.Tests
         {
             AudioInfo audioInfo = new AudioInfoService().GetAudioInfo(server.Connection, new SourceInfo { SourceID = 4, Name = "WXYZ" }, BIN_TYPE.Logger, new DateTime(2024, 1, 5))[1];
             audioInfo.LocalFilePath = Path.Combine(server.Folder, "download.wav");
+            // A larger file of the same name is replaced, not written over in part.
+            File.WriteAllBytes(audioInfo.LocalFilePath, new byte[100000]);
             var percents = new List<int>();
-            DownloadProgressCompletedMessage completed = null;
-            DownloadProgressReadyToPlayMessage ready = null;
-            var readyEvent = new TaskCompletionSource<bool>();
+            var completed = new List<bool>();
+            var ready = new List<DownloadProgressReadyToPlayMessage>();
+            var readyEvent = new SemaphoreSlim(0);
             Messenger.Default.Register<DownloadProgressMessage>(this, m => percents.Add(m.Percent));
-            Messenger.Default.Register<DownloadProgressCompletedMessage>(this, m => completed = m);
-            Messenger.Default.Register<DownloadProgressReadyToPlayMessage>(this, m => { ready = m; readyEvent.SetResult(true); });
+            Messenger.Default.Register<DownloadProgressCompletedMessage>(this, m => completed.Add(m.Completed));
+            Messenger.Default.Register<DownloadProgressReadyToPlayMessage>(this, m => { ready.Add(m); readyEvent.Release(); });
             try
             {
                 new DownloadAudioFileService().DownloadAudioFile(audioInfo, true, 1500);
-                Assert.Same(readyEvent.Task, await Task.WhenAny(readyEvent.Task, Task.Delay(30000)));
+                Assert.True(await readyEvent.WaitAsync(30000));
+                // Nothing listens on this loopback address: the download fails and says so.
+                new DownloadAudioFileService().DownloadAudioFile(new AudioInfo { Server = "127.0.0.2", LocalFilePath = audioInfo.LocalFilePath }, true, 0);
+                Assert.True(await readyEvent.WaitAsync(30000));
             }
             finally { Messenger.Default.Unregister(this); }
 
             Assert.Equal(File.ReadAllBytes(Path.Combine(server.Folder, "Logger", "4 WXYZ", "20240105_100005.wav")), File.ReadAllBytes(audioInfo.LocalFilePath));
             Assert.Equal(100, percents.Last());
-            Assert.True(completed.Completed);
-            Assert.Equal(new object[] { true, true, 1500L }, new object[] { ready.ReadyToPlay, ready.PlayWhenReady, ready.StartPosition });
+            Assert.Equal(new[] { true, false }, completed);
+            Assert.Equal(new object[] { true, true, 1500L }, new object[] { ready[0].ReadyToPlay, ready[0].PlayWhenReady, ready[0].StartPosition });
+            Assert.False(ready[1].ReadyToPlay);
         }
     }
 }

@@ -54,10 +54,12 @@ namespace TelreTor.Services
                 blnPendingRestart = false;
             }
 
+            // The previous reader is let go, so its file is no longer held open.
+            if (audioFileReader != null) audioFileReader.Dispose();
             try
             {
                 // Opening here checks that the file can be read. Play and Audition open it again
-                // with their own instances.
+                // with their own instances, after letting this one go.
                 audioFileReader = new AudioFileReader(audioInfo.LocalFilePath);
                 waveOut = new WaveOut();
             }
@@ -99,6 +101,7 @@ namespace TelreTor.Services
                 waveOut = new WaveOut();
                 waveOut.PlaybackStopped += new EventHandler<StoppedEventArgs>(onEvent_PlayStopped);
 
+                if (audioFileReader != null) audioFileReader.Dispose();
                 audioFileReader = new AudioFileReader(AudioInfo.LocalFilePath);
                 // Positions are in milliseconds, so 90000 starts playback at 1:30.
                 audioFileReader.CurrentTime = TimeSpan.FromMilliseconds(elapsedTimePosition);
@@ -133,6 +136,7 @@ namespace TelreTor.Services
                 waveOut = new WaveOut();
                 waveOut.PlaybackStopped += new EventHandler<StoppedEventArgs>(onEvent_PlayStopped);
 
+                if (audioFileReader != null) audioFileReader.Dispose();
                 audioFileReader = new AudioFileReader(AudioInfo.LocalFilePath);
                 audioFileReader.CurrentTime = TimeSpan.FromMilliseconds(elapsedTimePosition_MarkIn);
 
@@ -260,9 +264,10 @@ namespace TelreTor.Services
         private void onEvent_PlayStopped(object sender, StoppedEventArgs e)
         {
             // Both are disposed on every stop, so each playback needs new instances;
-            // blnPlayerIsDisposed tracks this.
+            // blnPlayerIsDisposed tracks this. The player disposed is the one that stopped, which
+            // LoadAudio may already have replaced.
             audioFileReader.Dispose();
-            waveOut.Dispose();
+            ((WaveOut)sender).Dispose();
             //Reset the state of the player
             blnPlayerIsDisposed = true;
 

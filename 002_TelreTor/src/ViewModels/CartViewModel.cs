@@ -380,13 +380,14 @@ namespace TelreTor.ViewModels
 
 
     /// <summary>
-    /// Recounts from the items' own flags rather than relying on the running counter.
+    /// Recounts from the items' own flags rather than relying on the running counter. A remove,
+    /// empty or merge sends its new list before CartItems holds it, so that list is counted.
     /// </summary>
     private void OnMessageReceived_CartItemsChanged(CartItemsChangedMessage obj)
     {
       numSelectedCartItems = 0;
 
-      foreach (CartItem item in CartItems)
+      foreach (CartItem item in obj.CartItems ?? CartItems)
       {
         if (item.SelectedToMerge)
           numSelectedCartItems++;

@@ -90,6 +90,8 @@ namespace TelreTor.ViewModels
           SaveFolderBrowserDialogService browser = new SaveFolderBrowserDialogService();
           browser.OpenFolderSaveDialog(Config.LastUsedSaveBinLocation, false);          
           selectedCartFolderSelectorOption = "Select";
+          // The combo lets go of Browse..., so that picking it again opens the dialog again.
+          RaisePropertyChanged("SelectedCartFolderSelectorOption");
         }
         else if (selectedCartFolderSelectorOption == "Last Used")
           SaveBinLocation = Config.LastUsedSaveBinLocation;

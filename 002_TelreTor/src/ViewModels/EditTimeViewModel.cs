@@ -215,8 +215,8 @@ namespace TelreTor.ViewModels
 
         #endregion
         /// <summary>
-        /// Empty text counts as valid so a field can be cleared while typing. Only the upper bound
-        /// is checked, so "-5" parses and is accepted.
+        /// Empty text counts as valid so a field can be cleared while typing. A number below 0 or
+        /// over max is refused, so "-5" is not accepted.
         /// </summary>
         bool Validate(string input, int max)
         {
@@ -229,7 +229,7 @@ namespace TelreTor.ViewModels
                 if (int.TryParse(input, out number))
                 {
                     //number is valid.
-                    if (number > max)
+                    if (number > max || number < 0)
                         return false;
 
                     return true;

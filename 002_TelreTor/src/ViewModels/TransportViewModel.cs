@@ -707,9 +707,15 @@ namespace TelreTor.ViewModels
             downloadingAudioInfo = obj.AudioInfo;
         }
 
+        /// <summary>
+        /// A download that did not complete leaves the loaded recording as it is.
+        /// </summary>
         private void OnMessageReceived_ReadyToPlay(DownloadProgressReadyToPlayMessage obj)
         {
-            LoadAudioInfo(downloadingAudioInfo, obj.PlayWhenReady, obj.StartPosition);
+            if (obj.ReadyToPlay)
+                LoadAudioInfo(downloadingAudioInfo, obj.PlayWhenReady, obj.StartPosition);
+            else
+                MessageBox.Show("The recording could not be downloaded.", "Error");
         }
 
         private void OnMessageReceived_AudioStopped(AudioStoppedMessage obj)

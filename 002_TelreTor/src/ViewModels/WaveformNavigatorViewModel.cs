@@ -20,6 +20,10 @@ namespace TelreTor.ViewModels
 
         GalaSoft.MvvmLight.Messaging.Messenger messenger;
         WaveformService waveformService;
+        /// <summary>
+        /// Counts the draw and clear messages; a render shows only while no later one came.
+        /// </summary>
+        int drawNumber = 0;
 
         #endregion
 
@@ -78,12 +82,14 @@ namespace TelreTor.ViewModels
 
         private async void OnMessageReceived_DrawNewWaveform(DrawNewWaveformMessage obj)
         {
+            int draw = ++drawNumber;
             // A blank waveform goes in first so the previous file's waveform is not shown while
             // the new one renders.
             WaveformInfo = new WaveformInfo();
             // Rendering runs on a thread-pool thread. The await resumes on the caller's context,
             // so WaveformInfo is set on the UI thread when the message arrives there.
-            WaveformInfo = await Task.Run(() => waveformService.RenderWaveform_Polyline(obj.AudioInfo));
+            WaveformInfo waveformInfo = await Task.Run(() => waveformService.RenderWaveform_Polyline(obj.AudioInfo));
+            if (draw == drawNumber) WaveformInfo = waveformInfo;
         }
 
         private void OnMessageReceived_CancelDrawNewWaveform(CancelDrawNewWaveformMessage obj)
@@ -94,6 +100,7 @@ namespace TelreTor.ViewModels
 
         private void OnMessageReceived_ClearWaveform(ClearWaveformMessage obj)
         {
+            drawNumber++;
             WaveformInfo = new WaveformInfo();
         }
 

@@ -83,18 +83,18 @@ namespace TelreTor.Services.AudioManipulationServices
             {
                 using (WaveFileWriter writer = new WaveFileWriter(AllUserAppsFlder + @"\Working\Isolate.wav", reader.WaveFormat))
                 {
-                    // Integer division drops the remainder. At 176,400 B/s this gives 176 B/ms, so
-                    // mark-in 60,000 ms maps to byte 10,560,000, not 10,584,000.
-                    int bytesPerMillisecond = reader.WaveFormat.AverageBytesPerSecond / 1000;
+                    // The fraction is kept. At 176,400 B/s this gives 176.4 B/ms, so mark-in
+                    // 60,000 ms maps to byte 10,584,000.
+                    double bytesPerMillisecond = reader.WaveFormat.AverageBytesPerSecond / 1000.0;
 
-                    // The product is an int. At 176 B/ms it passes int.MaxValue beyond 12,201,611
-                    // ms.
-                    int startPos = (int)cartItemSegmentInfo.ElapsedTimeValue_MarkIn * bytesPerMillisecond;
+                    // The position is an int. At 176.4 B/ms it passes int.MaxValue beyond
+                    // 12,173,943 ms.
+                    int startPos = (int)(cartItemSegmentInfo.ElapsedTimeValue_MarkIn * bytesPerMillisecond);
                     // Rounded down to a whole sample frame so reading starts on a block boundary.
                     // For example, 529 with BlockAlign 12 becomes 528.
                     startPos = startPos - startPos % reader.WaveFormat.BlockAlign;
 
-                    int endPos = (int)cartItemSegmentInfo.ElapsedTimeValue_MarkOut * bytesPerMillisecond;
+                    int endPos = (int)(cartItemSegmentInfo.ElapsedTimeValue_MarkOut * bytesPerMillisecond);
                     endPos = endPos - endPos % reader.WaveFormat.BlockAlign;
 
                     // The offsets count from the start of the data chunk, which is what

@@ -44,10 +44,12 @@ namespace TelreTor.Services.EWServerServices
                 try
                 {
                     proxy.Open();
-                    using (System.IO.FileStream writeStream = new System.IO.FileStream(audioInfo.LocalFilePath, System.IO.FileMode.OpenOrCreate))
+                    using (System.IO.FileStream writeStream = new System.IO.FileStream(audioInfo.LocalFilePath, System.IO.FileMode.Create))
+                    using (System.IO.Stream readStream = proxy.DownloadAudioFile(audioInfo))
                     {
-                        MyCopyTo(proxy.DownloadAudioFile(audioInfo), writeStream, audioInfo.FileSize_Bytes);
+                        MyCopyTo(readStream, writeStream, audioInfo.FileSize_Bytes);
                     }
+                    proxy.Close();
                 }
                 catch (Exception)
                 {
@@ -59,21 +61,21 @@ namespace TelreTor.Services.EWServerServices
 
             Task.WaitAll();
 
-            // Only a cancel holds back the completion and ready-to-play messages. They are still
-            // sent after the copy above has thrown.
-            if (!CancelPending) Client_DownloadFileCompleted(startPosition);
+            // Only a cancel holds back the completion and ready-to-play messages. After the copy
+            // above has thrown, they say that the download did not complete.
+            if (!CancelPending) Client_DownloadFileCompleted(startPosition, error == Common.EW_Error.Error.NoError);
         }
         private void Client_DownloadProgressChanged(int percentComplete)
         {
             downloadProgressMessage = new DownloadProgressMessage(percentComplete);
             Messenger.Default.Send(downloadProgressMessage);
         }
-        private void Client_DownloadFileCompleted(long startPositionDateTimeStamp)
+        private void Client_DownloadFileCompleted(long startPositionDateTimeStamp, bool completed)
         {
             System.Console.WriteLine("Completed");
-            downloadProgressCompletedMessage = new DownloadProgressCompletedMessage(true);
+            downloadProgressCompletedMessage = new DownloadProgressCompletedMessage(completed);
             Messenger.Default.Send(downloadProgressCompletedMessage);
-            downloadProgressReadyToPlayMessage = new DownloadProgressReadyToPlayMessage(true, PlayWhenReady, startPositionDateTimeStamp);
+            downloadProgressReadyToPlayMessage = new DownloadProgressReadyToPlayMessage(completed, PlayWhenReady, startPositionDateTimeStamp);
             Messenger.Default.Send(downloadProgressReadyToPlayMessage);
         }
         /// <summary>

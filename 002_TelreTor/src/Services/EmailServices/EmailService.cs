@@ -36,9 +36,11 @@ namespace TelreTor.Services.EmailServices
         string GetMailClient()
         {
             RegistryKey userchoice = Registry.LocalMachine;
-            // OpenSubKey returns null when the key is absent, so the GetValue call then throws.
+            // OpenSubKey returns null when the key is absent, and then there is no client to name.
             RegistryKey userchoicekey = userchoice.OpenSubKey(@"SOFTWARE\Clients\Mail");
+            if (userchoicekey == null) return "";
             string webBrowser = (string)userchoicekey.GetValue("");
+            userchoicekey.Close();
             return webBrowser;
         }
         void OpenEmailClient(ObservableCollection<CartItem> cartItems)
@@ -61,6 +63,8 @@ namespace TelreTor.Services.EmailServices
             // application handles .eml files.
             string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder() + @"\send.eml";
             Save(message, AllUserAppsFlder);
+            // Disposing the message closes the attached files.
+            message.Dispose();
             Process.Start(AllUserAppsFlder);
         }
         /// <summary>
