@@ -13,7 +13,7 @@ namespace DataAccess
         {
 
         }
-        public MailInfo OpenNailInfo_xml()
+        public MailInfo OpenMailInfo_xml()
         {
             MailInfo mi = new MailInfo();
             string mailInfoFilename = "MailInfo.xml";

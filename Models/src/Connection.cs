@@ -51,11 +51,11 @@ namespace Models
         /// </summary>
         public Connection()
         {
-            DateTime utcDate = new DateTime(1970, 1, 1);
+            DateTime epoch = new DateTime(1970, 1, 1);
 
-            // ID is the milliseconds from utcDate to the local DateTime.Now, so 1.5 seconds after
-            // utcDate gives 1500. Connections created within the same millisecond get the same ID.
-            TimeSpan diff = DateTime.Now - utcDate;
+            // ID is the milliseconds from epoch to the local DateTime.Now, so 1.5 seconds after
+            // epoch gives 1500. Connections created within the same millisecond get the same ID.
+            TimeSpan diff = DateTime.Now - epoch;
             ID = diff.TotalMilliseconds;
 
             connectionName = "New Connection";
@@ -92,9 +92,9 @@ namespace Models
             // ID.
             if (createAsNewConnection)
             {
-                DateTime utcDate = new DateTime(1970, 1, 1);
+                DateTime epoch = new DateTime(1970, 1, 1);
 
-                TimeSpan diff = DateTime.Now - utcDate;
+                TimeSpan diff = DateTime.Now - epoch;
                 ID = diff.TotalMilliseconds;
             }
             

@@ -75,10 +75,10 @@ namespace TelreTor.Tests
         public void MailInfoSavedAndOpened()
         {
             var repo = new MailInfoRepository();
-            Assert.Equal("EchoWave Audio Files", repo.OpenNailInfo_xml().Subject);
+            Assert.Equal("EchoWave Audio Files", repo.OpenMailInfo_xml().Subject);
 
             repo.SaveMailInfo_xml(new MailInfo { To = "a@b.c", From = "d@e.f", Subject = "S", Message = "M" });
-            MailInfo read = repo.OpenNailInfo_xml();
+            MailInfo read = repo.OpenMailInfo_xml();
             Assert.Equal(new[] { "a@b.c", "d@e.f", "S", "M" }, new[] { read.To, read.From, read.Subject, read.Message });
         }
 

@@ -54,7 +54,7 @@ namespace TelreTor.Tests
                 mail.cmdSave.Execute(null);
 
                 Assert.Same(mail.MailInfo, sent.MailInfo);
-                MailInfo read = new MailInfoRepository().OpenNailInfo_xml();
+                MailInfo read = new MailInfoRepository().OpenMailInfo_xml();
                 Assert.Equal(new[] { "d@e.f", "a@b.c" }, new[] { read.From, read.To });
             }
             finally

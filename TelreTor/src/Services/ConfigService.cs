@@ -22,12 +22,12 @@ namespace TelreTor.Services
         public string SaveConfigToFile_XML(Models.Config _config)
         {
             //Get the path to the common applation data folder
-            string strLocalAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            string strCommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
             //Create a full path for where our session file may or may be currently stored
-            string strFullFilePath = strLocalAppData + @"\CalneVel\Latitude\Client\Config.xml";
-            if (!Directory.Exists(strLocalAppData + @"\CalneVel\Latitude\Client"))
-                Directory.CreateDirectory(strLocalAppData + @"\CalneVel\Latitude\Client");
+            string strFullFilePath = strCommonAppData + @"\CalneVel\Latitude\Client\Config.xml";
+            if (!Directory.Exists(strCommonAppData + @"\CalneVel\Latitude\Client"))
+                Directory.CreateDirectory(strCommonAppData + @"\CalneVel\Latitude\Client");
 
             XmlDocument xmlDoc = new XmlDocument();
             var serializer = new XmlSerializer(typeof(Models.Config));
@@ -61,10 +61,10 @@ namespace TelreTor.Services
             Models.Config _config = new Models.Config();
 
             //Get the path to the common applation data folder
-            string strLocalAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
+            string strCommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
 
             //Create a full path for where our Config file may or may be currently stored
-            string strFullFilePath = strLocalAppData + @"\CalneVel\Latitude\Client\Config.xml";
+            string strFullFilePath = strCommonAppData + @"\CalneVel\Latitude\Client\Config.xml";
 
             // With no file, a new Config with its default values is returned.
             if (!File.Exists(strFullFilePath))

@@ -62,7 +62,7 @@ namespace TelreTor.ViewModels
 
         public RelayCommand<CancelEventArgs> WindowIsClosingCommand { get; set; }
 
-        public ICommand cmdSenKeyPress { get; set; }
+        public ICommand cmdSendKeyPress { get; set; }
 
         //Hamburger Dropdown
         public ICommand cmdShowConnectionsView { get; set; }
@@ -215,10 +215,10 @@ namespace TelreTor.ViewModels
             else
             {
                 SpecialFoldersService specialFolder = new SpecialFoldersService();
-                String commercialsDownload = specialFolder.GetDownloadsFolder();
+                String downloadsFolder = specialFolder.GetDownloadsFolder();
 
                 DeleteFileService deleteFile = new DeleteFileService();
-                deleteFile.DeleteFilesInFolder(commercialsDownload);
+                deleteFile.DeleteFilesInFolder(downloadsFolder);
 
                 Console.WriteLine("Close and Delete");
                 return args;

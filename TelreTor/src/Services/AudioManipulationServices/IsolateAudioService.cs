@@ -41,12 +41,12 @@ namespace TelreTor.Services.AudioManipulationServices
         string IsolateAudio_MP3(CartItemSegmentInfo cartItemSegmentInfo)
         {
             SpecialFoldersService specialFolderService = new SpecialFoldersService();
-            string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder();
+            string AllUserAppsFolder = specialFolderService.GetAllUserAppsFolder();
 
-            if (!Directory.Exists(AllUserAppsFlder + @"\Working"))
-                Directory.CreateDirectory(AllUserAppsFlder + @"\Working");
+            if (!Directory.Exists(AllUserAppsFolder + @"\Working"))
+                Directory.CreateDirectory(AllUserAppsFolder + @"\Working");
 
-            if (File.Exists(AllUserAppsFlder + @"\Working\Isolate.mp3")) File.Delete(AllUserAppsFlder + @"\Working\Isolate.mp3");
+            if (File.Exists(AllUserAppsFolder + @"\Working\Isolate.mp3")) File.Delete(AllUserAppsFolder + @"\Working\Isolate.mp3");
 
             // Equal marks are allowed.
             if (cartItemSegmentInfo.ElapsedTimeValue_MarkIn > cartItemSegmentInfo.ElapsedTimeValue_MarkOut)
@@ -54,7 +54,7 @@ namespace TelreTor.Services.AudioManipulationServices
 
             using (Mp3FileReader mp3 = new Mp3FileReader(cartItemSegmentInfo.ItemLocation))
             {
-                using (FileStream output = File.Create(AllUserAppsFlder + @"\Working\Isolate.mp3"))
+                using (FileStream output = File.Create(AllUserAppsFolder + @"\Working\Isolate.mp3"))
                 {
                     Mp3Frame mp3Frame;
                     // Frames before mark-in are skipped. The first frame past mark-out ends the
@@ -67,21 +67,21 @@ namespace TelreTor.Services.AudioManipulationServices
                                 break;
                 }
             }
-            return AllUserAppsFlder + @"\Working\Isolate.mp3";
+            return AllUserAppsFolder + @"\Working\Isolate.mp3";
         }
         string IsolateAudio_wav(CartItemSegmentInfo cartItemSegmentInfo)
         {
             SpecialFoldersService specialFolderService = new SpecialFoldersService();
-            string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder();
+            string AllUserAppsFolder = specialFolderService.GetAllUserAppsFolder();
 
-            if (!Directory.Exists(AllUserAppsFlder + @"\Working"))
-                Directory.CreateDirectory(AllUserAppsFlder + @"\Working");
+            if (!Directory.Exists(AllUserAppsFolder + @"\Working"))
+                Directory.CreateDirectory(AllUserAppsFolder + @"\Working");
 
-            if (File.Exists(AllUserAppsFlder + @"\Working\Isolate.wav")) File.Delete(AllUserAppsFlder + @"\Working\Isolate.wav");
+            if (File.Exists(AllUserAppsFolder + @"\Working\Isolate.wav")) File.Delete(AllUserAppsFolder + @"\Working\Isolate.wav");
 
             using (WaveFileReader reader = new WaveFileReader(cartItemSegmentInfo.ItemLocation))
             {
-                using (WaveFileWriter writer = new WaveFileWriter(AllUserAppsFlder + @"\Working\Isolate.wav", reader.WaveFormat))
+                using (WaveFileWriter writer = new WaveFileWriter(AllUserAppsFolder + @"\Working\Isolate.wav", reader.WaveFormat))
                 {
                     // The fraction is kept. At 176,400 B/s this gives 176.4 B/ms, so mark-in
                     // 60,000 ms maps to byte 10,584,000.
@@ -102,7 +102,7 @@ namespace TelreTor.Services.AudioManipulationServices
                     TrimWavFile(reader, writer, startPos, endPos);
                 }
             }
-            return AllUserAppsFlder + @"\Working\Isolate.wav";
+            return AllUserAppsFolder + @"\Working\Isolate.wav";
         }
         /// <summary>
         /// Copies bytes from startPos up to, but not including, endPos in 1 KB chunks. If endPos is

@@ -23,12 +23,12 @@ namespace TelreTor.Services.AudioManipulationServices
         {
             System.Console.WriteLine("Merge In Progress - ");
             SpecialFoldersService specialFolderService = new SpecialFoldersService();
-            string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder();
+            string AllUserAppsFolder = specialFolderService.GetAllUserAppsFolder();
 
-            if (!Directory.Exists(AllUserAppsFlder + @"\Working"))
-                Directory.CreateDirectory(AllUserAppsFlder + @"\Working");
+            if (!Directory.Exists(AllUserAppsFolder + @"\Working"))
+                Directory.CreateDirectory(AllUserAppsFolder + @"\Working");
 
-            string filename = AllUserAppsFlder + @"\Working\Merge.wav";
+            string filename = AllUserAppsFolder + @"\Working\Merge.wav";
             if (File.Exists(filename)) File.Delete(filename);
 
             error = Error.NoError;

@@ -60,8 +60,8 @@ namespace TelreTor.Services.Cart
                 {
                     // Only segment 0 of each later item is copied. Extra segments of an item that
                     // was already merged are not carried over.
-                    CartItemSegmentInfo cartItemSegementInfo = new CartItemSegmentInfo(list[i].CartItemSegmentInfo[0]);
-                    cartItemSegment.CartItemSegmentInfo.Add(cartItemSegementInfo);
+                    CartItemSegmentInfo cartItemSegmentInfo = new CartItemSegmentInfo(list[i].CartItemSegmentInfo[0]);
+                    cartItemSegment.CartItemSegmentInfo.Add(cartItemSegmentInfo);
                 }
             }
             // The new item is added to the caller's collection itself. Because its SelectedToMerge
@@ -113,12 +113,12 @@ namespace TelreTor.Services.Cart
                     path = isolateAudioService.IsolateAudio(cartItem.CartItemSegmentInfo[0]);
                     // Assumes a four-character extension such as ".wav". A name shorter than four
                     // characters makes Substring throw.
-                    string fileExtenstion = cartItem.ItemSaveName.Substring(cartItem.ItemSaveName.Length - 4, 4);
+                    string fileExtension = cartItem.ItemSaveName.Substring(cartItem.ItemSaveName.Length - 4, 4);
                     binName = cartItem.ItemSaveName.Substring(0, cartItem.ItemSaveName.Length - 4);
                     // Underscores replace colons, which file names cannot hold. For example,
                     // "News.mp3" with mark-in 3,723,456 ms becomes "News From 01_02_03_456.mp3".
                     // The hh part shows only the hours component.
-                    binName = binName + " From " + TimeSpan.FromMilliseconds((long)cartItem.CartItemSegmentInfo[0].ElapsedTimeValue_MarkIn).ToString(@"hh\_mm\_ss\_fff") + fileExtenstion;
+                    binName = binName + " From " + TimeSpan.FromMilliseconds((long)cartItem.CartItemSegmentInfo[0].ElapsedTimeValue_MarkIn).ToString(@"hh\_mm\_ss\_fff") + fileExtension;
                     cartItem.ItemSaveBinFileName = binName;
                 }
                 // EmailService attaches the file found at this path.

@@ -70,12 +70,12 @@ namespace TelreTor.Services.EWServerServices
             downloadProgressMessage = new DownloadProgressMessage(percentComplete);
             Messenger.Default.Send(downloadProgressMessage);
         }
-        private void Client_DownloadFileCompleted(long startPositionDateTimeStamp, bool completed)
+        private void Client_DownloadFileCompleted(long startPosition, bool completed)
         {
             System.Console.WriteLine("Completed");
             downloadProgressCompletedMessage = new DownloadProgressCompletedMessage(completed);
             Messenger.Default.Send(downloadProgressCompletedMessage);
-            downloadProgressReadyToPlayMessage = new DownloadProgressReadyToPlayMessage(completed, PlayWhenReady, startPositionDateTimeStamp);
+            downloadProgressReadyToPlayMessage = new DownloadProgressReadyToPlayMessage(completed, PlayWhenReady, startPosition);
             Messenger.Default.Send(downloadProgressReadyToPlayMessage);
         }
         /// <summary>

@@ -18,7 +18,7 @@ namespace TelreTor.Services.EmailServices
         public MailInfo OpenMailInfo()
         {
             MailInfoRepository mailinforepository = new MailInfoRepository();
-            return mailinforepository.OpenNailInfo_xml();
+            return mailinforepository.OpenMailInfo_xml();
         }
         /// <summary>
         /// Writes through a new repository to the same XML store that OpenMailInfo reads.

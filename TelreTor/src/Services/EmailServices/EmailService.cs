@@ -35,13 +35,13 @@ namespace TelreTor.Services.EmailServices
         }
         string GetMailClient()
         {
-            RegistryKey userchoice = Registry.LocalMachine;
+            RegistryKey localMachine = Registry.LocalMachine;
             // OpenSubKey returns null when the key is absent, and then there is no client to name.
-            RegistryKey userchoicekey = userchoice.OpenSubKey(@"SOFTWARE\Clients\Mail");
-            if (userchoicekey == null) return "";
-            string webBrowser = (string)userchoicekey.GetValue("");
-            userchoicekey.Close();
-            return webBrowser;
+            RegistryKey mailKey = localMachine.OpenSubKey(@"SOFTWARE\Clients\Mail");
+            if (mailKey == null) return "";
+            string mailClient = (string)mailKey.GetValue("");
+            mailKey.Close();
+            return mailClient;
         }
         void OpenEmailClient(ObservableCollection<CartItem> cartItems)
         {
@@ -61,11 +61,11 @@ namespace TelreTor.Services.EmailServices
             SpecialFoldersService specialFolderService = new SpecialFoldersService();
             // Every call overwrites the same send.eml. Process.Start opens it with whatever
             // application handles .eml files.
-            string AllUserAppsFlder = specialFolderService.GetAllUserAppsFolder() + @"\send.eml";
-            Save(message, AllUserAppsFlder);
+            string emlPath = specialFolderService.GetAllUserAppsFolder() + @"\send.eml";
+            Save(message, emlPath);
             // Disposing the message closes the attached files.
             message.Dispose();
-            Process.Start(AllUserAppsFlder);
+            Process.Start(emlPath);
         }
         /// <summary>
         /// Writes the message as an .eml file without sending it. It does this by calling the
@@ -91,11 +91,11 @@ namespace TelreTor.Services.EmailServices
                 var assembly = typeof(SmtpClient).Assembly;
                 var mailWriterType = assembly.GetType("System.Net.Mail.MailWriter");
 
-                var mailWriterContructor = mailWriterType.GetConstructor(
+                var mailWriterConstructor = mailWriterType.GetConstructor(
                     BindingFlags.Instance | BindingFlags.NonPublic,
                     null, new[] { typeof(Stream) }, null);
 
-                var mailWriter = mailWriterContructor.Invoke(new object[] { fileStream });
+                var mailWriter = mailWriterConstructor.Invoke(new object[] { fileStream });
 
                 var sendMethod = typeof(MailMessage).GetMethod("Send",
                     BindingFlags.Instance | BindingFlags.NonPublic);
