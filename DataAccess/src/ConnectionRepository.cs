@@ -83,8 +83,7 @@ namespace DataAccess
             if (!Directory.Exists(commonAppData + "\\CalneVel\\Latitude\\Client"))
                 Directory.CreateDirectory(commonAppData + "\\CalneVel\\Latitude\\Client");
 
-            string CommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            string connectionXmlPath = CommonAppData + "\\CalneVel\\Latitude\\Client\\Connections.xml";
+            string connectionXmlPath = commonAppData + "\\CalneVel\\Latitude\\Client\\Connections.xml";
             XmlDocument xml = new XmlDocument();
             XmlSerializer ser = new XmlSerializer(typeof(ObservableCollection<Connection>));
             MemoryStream mem = new MemoryStream();

@@ -59,8 +59,7 @@ namespace DataAccess
             if (!Directory.Exists(commonAppData + "\\CalneVel\\Latitude\\Client"))
                 Directory.CreateDirectory(commonAppData + "\\CalneVel\\Latitude\\Client");
 
-            string CommonAppData = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
-            string mailInfoXmlPath = CommonAppData + "\\CalneVel\\Latitude\\Client\\MailInfo.xml";
+            string mailInfoXmlPath = commonAppData + "\\CalneVel\\Latitude\\Client\\MailInfo.xml";
             XmlDocument xml = new XmlDocument();
    
             XmlSerializer ser = new XmlSerializer(typeof(MailInfo));

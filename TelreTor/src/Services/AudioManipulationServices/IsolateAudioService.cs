@@ -24,11 +24,11 @@ namespace TelreTor.Services.AudioManipulationServices
 
             if (cartItemSegmentInfo.ItemLocation.EndsWith(".mp3"))
             {
-                return path = IsolateAudio_MP3(cartItemSegmentInfo);
+                return IsolateAudio_MP3(cartItemSegmentInfo);
             }
             else if (cartItemSegmentInfo.ItemLocation.EndsWith(".wav"))
             {
-                return path = IsolateAudio_wav(cartItemSegmentInfo);
+                return IsolateAudio_wav(cartItemSegmentInfo);
             }
 
             return path;

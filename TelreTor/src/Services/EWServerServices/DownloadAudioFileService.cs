@@ -104,7 +104,7 @@ namespace TelreTor.Services.EWServerServices
                 toStream.Write(bytes, 0, dataRead);
                 bytesCompleted += dataRead;
                 // Truncated toward zero. For example, 40,460 of 80,920 bytes gives 50.
-                percentCompleted = (int)((double)bytesCompleted / (double)fileSize_Bytes * 100);
+                percentCompleted = (int)(bytesCompleted / fileSize_Bytes * 100);
                 Client_DownloadProgressChanged(percentCompleted);
             }
         }

@@ -5,31 +5,30 @@ namespace TelreTor.Services.ErrorReturn
     public class ErrorService 
     {
         /// <summary>
-        /// Switches on the enum's numeric value, so the cases only work while the Error members
-        /// keep these numbers. Any value not listed yields "Undefined error".
+        /// Any value not listed yields "Undefined error".
         /// </summary>
         public string GetError(Error error)
         {
             string errorString = "No Error";
 
-            switch ((int)error)
+            switch (error)
             {
-                case 0:
+                case Error.NoError:
                     errorString = "No error.";
                     break;
-                case 10:
+                case Error.Merge_Failed:
                     errorString = "Merge failed.";
                     break;
-                case 20:
+                case Error.IO_UnabaleToFindSourceFile:
                     errorString = "Unable to find source file.";
                     break;
-                case 21:
+                case Error.IO_TargetFileAlreadyExists:
                     errorString = "Target file already exists.";
                     break;
-                case 22:
+                case Error.IO_UnableToCreateTargetFolder:
                     errorString = "Unable to create target folder.";
                     break;
-                case 23:
+                case Error.IO_UnabaleToSaveFile:
                     errorString = "Unable to save file.";
                     break;
                 default:

@@ -216,11 +216,9 @@ namespace TelreTor.ViewModels.Search
         {
             LogItemSearchService logItemSearchService = new LogItemSearchService();
 
-            ObservableCollection<LogItem> lstLogItemResults = new ObservableCollection<LogItem>();
-
             // The search runs synchronously on the calling thread. SelectedSourceInfo must not be
             // null, because its SourceID is read.
-            lstLogItemResults = new ObservableCollection<LogItem>(logItemSearchService.InitiateSearch(Connection, SelectedSearchType, From, To, SelectedSourceInfo.SourceID, Title, Artist, Cart, Cut, Exact));
+            ObservableCollection<LogItem> lstLogItemResults = new ObservableCollection<LogItem>(logItemSearchService.InitiateSearch(Connection, SelectedSearchType, From, To, SelectedSourceInfo.SourceID, Title, Artist, Cart, Cut, Exact));
 
             // Results are appended to the existing LogItems, so earlier results stay until
             // ClearSearchWindow replaces the collection. Each Add raises its own collection
